@@ -106,9 +106,8 @@ namespace lorvotra
             }
         }
         /// <summary>
-        /// Every failure, including a timeout or an HTTP error status, comes back as the exception
-        /// text instead of the body, so callers see it as a reply; it then fails Base64 decoding
-        /// and shows up as invalid returned data.
+        /// Every failure, including a timeout or an HTTP error status, is shown with its own
+        /// message and comes back as null, which callers then report as invalid returned data.
         /// </summary>
         public static string GetContentFromUrl(string url, string param)
         {
@@ -121,20 +120,25 @@ namespace lorvotra
                 // encoding the body is ASCII, so the two match here.
                 byte[] bts = Encoding.UTF8.GetBytes(param);
                 webRequest.ContentLength = bts.Length;
-                Stream requestStream = webRequest.GetRequestStream();  //获取请求流
-                requestStream.Write(bts, 0, bts.Length);               //填充请求流
-                requestStream.Close();
+                using (Stream requestStream = webRequest.GetRequestStream())  //获取请求流
+                {
+                    requestStream.Write(bts, 0, bts.Length);               //填充请求流
+                }
                 // 发送请求并获取相应回应数据
-                HttpWebResponse httpResponse = (HttpWebResponse)webRequest.GetResponse();
-                Stream responseStream = httpResponse.GetResponseStream();
-                StreamReader sr = new StreamReader(responseStream, Encoding.UTF8);
-                string data = sr.ReadToEnd();
-                sr.Close();
-                return data;
+                using (HttpWebResponse httpResponse = (HttpWebResponse)webRequest.GetResponse())
+                using (Stream responseStream = httpResponse.GetResponseStream())
+                using (StreamReader sr = new StreamReader(responseStream, Encoding.UTF8))
+                {
+                    string data = sr.ReadToEnd();
+                    return data;
+                }
             }
             catch (Exception ex)
             {
-                return ex.Message;
+                // An HTTP error status comes with a response of its own, which must be closed too.
+                (ex as WebException)?.Response?.Close();
+                MessageBox.Show(ex.Message);
+                return null;
             }
         }
         /// <summary>

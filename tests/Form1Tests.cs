@@ -22,7 +22,7 @@ public class Form1Tests : IDisposable
         server.Stop();
     }
 
-    /// <summary>Clicks a button and returns the text of the message box it shows (Mono's MessageBoxForm), closing that box.</summary>
+    /// <summary>Clicks a button and returns the texts of the message boxes it shows (Mono's MessageBoxForm), one a line, closing each box.</summary>
     private string Click(string button)
     {
         string text = null;
@@ -32,8 +32,8 @@ public class Form1Tests : IDisposable
             foreach (Form open in Application.OpenForms)
             {
                 if (open == form) continue;
-                text = (string)open.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(open);
-                timer.Stop();
+                string shown = (string)open.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(open);
+                text = text == null ? shown : text + "\n" + shown;
                 open.Close();
                 return;
             }
@@ -74,7 +74,7 @@ public class Form1Tests : IDisposable
         Assert.Equal("TOKEN为空", Click("button2"));
         Click("button1");
         server.Stop();
-        Assert.Equal("返回数据无效", Click("button1"));
+        Assert.Equal("Error: ConnectFailure (Connection refused)\n返回数据无效", Click("button1"));
         server = new ErpWebApi(ErpWebApi.Prefix);
         server.Start();
         Assert.Equal("TOKEN无效", Click("button2"));
