@@ -129,8 +129,7 @@ namespace lorvotra
                 using (Stream responseStream = httpResponse.GetResponseStream())
                 using (StreamReader sr = new StreamReader(responseStream, Encoding.UTF8))
                 {
-                    string data = sr.ReadToEnd();
-                    return data;
+                    return sr.ReadToEnd();
                 }
             }
             catch (Exception ex)
